@@ -7,7 +7,7 @@ internal class Module1 {
         /// Returns 0 on every path that returns; failures surface as exceptions, not as a nonzero
         /// code.
         /// </summary>
-        internal static int main(string[] args) {
+        internal static int Main(string[] args) {
             int i;
             string classname;
             XmlDocument doc;
