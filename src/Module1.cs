@@ -130,6 +130,7 @@ internal class Generator
         xs.Load(w, settings, new XmlUrlResolver());
         var writer = new XmlTextWriter(new StreamWriter(_outf));
         xs.Transform(_doc, writer);
+        writer.Close();
         }
     }
 }
